@@ -13,6 +13,8 @@ public class Explosion : MonoBehaviour
 
     [SerializeField] private float hideDelay = 2;
 
+    private Tween hideTween;
+
     /// <summary>
     /// Показать
     /// </summary>
@@ -22,8 +24,12 @@ public class Explosion : MonoBehaviour
         followTarget = null;
         SoundManager.Play(sounds, position, false);
         gameObject.SetActive(true);
-        // Hides itself hideDelay seconds after each Show.
-        DG.Tweening.DOVirtual.DelayedCall(hideDelay, Hide);
+        // Hides itself hideDelay seconds after the last Show; an earlier delayed hide is dropped.
+        if (hideTween != null)
+        {
+            hideTween.Kill();
+        }
+        hideTween = DG.Tweening.DOVirtual.DelayedCall(hideDelay, Hide);
     }
 
     /// <summary>

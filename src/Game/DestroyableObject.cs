@@ -1,7 +1,6 @@
 using DG.Tweening;
 using Default.Utils;
 using System.Linq;
-using Unity.Profiling;
 using UnityEngine;
 
 namespace Game

@@ -139,9 +139,16 @@ namespace Game
 			return false;
 		}
 
+		/// <summary>
+		/// Seen when the two centres, raised by upForRaycast, are within maxVisibleDistance and no
+		/// solid collider on layer mask 1 lies between them.
+		/// </summary>
 		private static bool CheckVisibleRaycast(UnitObject from, UnitObject to)
 		{
-			return true;
+			Vector3 start = from.UnitController.Center + upForRaycast;
+			Vector3 delta = to.UnitController.Center + upForRaycast - start;
+			return delta.magnitude <= maxVisibleDistance &&
+				!Physics.Raycast(start, delta, out RaycastHit hit, delta.magnitude, 1, QueryTriggerInteraction.Ignore);
 		}
 
 		/// <summary>

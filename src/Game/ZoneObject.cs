@@ -47,8 +47,10 @@ namespace Game
 
         public virtual void Init(Vector3 position, Vector3 angle, float health, int level, Weapon weapon, DestroyableObject sender)
         {
-            // Init runs first because the color loop needs AnimatedMaterials. sender must be
-            // non-null, and its team becomes the zone's team.
+            // maxHealth is set first because Init refills health from it, and Init runs before the
+            // color loop, which needs AnimatedMaterials. sender must be non-null, and its team
+            // becomes the zone's team.
+            this.maxHealth = health;
             Init();
             SetTeam(sender.Team);
 
@@ -59,7 +61,6 @@ namespace Game
 
             Weapon = weapon;
             Level = level;
-            this.maxHealth = health;
 
             // The zone's lifetime comes from the weapon's PlaceTime.
             time = weapon.PlaceTime;
@@ -90,6 +91,11 @@ namespace Game
 
         public override void Die(DestroyableObject from)
         {
+            // The zone goes, so its targets' deaths no longer concern it.
+            foreach (DestroyableObject target in targets)
+            {
+                target.OnDie.RemoveListener(OnTargetDie);
+            }
             base.Die(from);
             Destroy(gameObject);
         }

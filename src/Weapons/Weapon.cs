@@ -1,8 +1,6 @@
 using System;
 using UnityEngine;
 using Game;
-using Game.Mode;
-using Game.Mode.Classic;
 using Game.Unit;
 using Random = UnityEngine.Random;
 
@@ -160,6 +158,6 @@ namespace Weapons
     {
         public float Health;
         public float Time;
-        public ShieldObject Object;
+        public Game.ShieldObject Object;
     }
 }

@@ -1,6 +1,5 @@
 using Default.Utils;
 using Game.Unit;
-using Game.UserInterface;
 using UnityEngine;
 using Random = UnityEngine.Random;
 

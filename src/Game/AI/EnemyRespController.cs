@@ -1,4 +1,3 @@
-using Game.Core;
 using UnityEngine;
 using UnityEngine.AI;
 

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Default.Utils;
-using Game.Mode.Classic.Waves;
 using UnityEngine;
 using UnityEngine.AI;
 
@@ -19,8 +18,8 @@ namespace Game.AI
 
 
 		/// <summary>
-		/// Compares the big and small rings rank by rank. If their lengths differ, the first entry
-		/// of the longer list is returned without a path check. With both lists empty, from is
+		/// Compares the big and small rings rank by rank. Past the end of the shorter list, the longer
+		/// list's point of that rank is returned without a path check. With both lists empty, from is
 		/// returned.
 		/// </summary>
 		public Vector3 GetRound(Vector3 from, float minDist, float maxDist, Vector3 forward, float recomendedDot = 1)
@@ -29,11 +28,11 @@ namespace Game.AI
 			List<ValuePair<float, Vector3>> smallPoints = NearestPoints(from, RoundSmall, minDist, maxDist, forward, recomendedDot);
 			for (int count = Mathf.Max(bigPoints.Count, smallPoints.Count), i = 0; i < count; i++)
 			{
-				if (smallPoints.Count < count)
+				if (smallPoints.Count <= i)
 				{
 					return bigPoints[i].Value;
 				}
-				if (bigPoints.Count < count)
+				if (bigPoints.Count <= i)
 				{
 					return smallPoints[i].Value;
 				}

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using DG.Tweening;
 using Game.Unit;
-using Game.UserInterface;
 using UnityEngine;
 using UnityEngine.AI;
 using Random = UnityEngine.Random;
@@ -107,13 +106,18 @@ namespace Game.AI
 
 		public override void Init(UnitObject unit, MapInfo mapInfo)
 		{
+			if (!initialized)
+			{
+				unit.UnitController.OnHit.AddListener((target, from, damage) => _hitTime = 0);
+			}
 			base.Init(unit, mapInfo);
 			navigation = mapInfo.Navigation;
+			ReInit();
 		}
 
 		private void LateUpdate()
 		{
-			if (!unit.UnitController.IsActive)
+			if (freeze || !unit.UnitController.IsActive)
 			{
 				return;
 			}
@@ -205,6 +209,8 @@ namespace Game.AI
 
 		protected override Vector3 MoveDirection()
 		{
+			if (freeze)
+				return Vector3.zero;
 			if (_inputVector.sqrMagnitude > 1)
 				_inputVector.Normalize();
 			return _inputVector;

@@ -36,6 +36,7 @@ namespace Hangar.LevelRewards
 		{
 			if (renderer != null)
 				UnitRendererController.Hide(renderer);
+			renderer = null;
 			base.Hide();
 		}
 	}

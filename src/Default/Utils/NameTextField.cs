@@ -1,0 +1,17 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Default.Utils
+{
+    /// <summary>
+    /// A label set by name: its text is the text of the Text on the same object.
+    /// </summary>
+    public class NameTextField : MonoBehaviour
+    {
+        public string text
+        {
+            get { return GetComponent<Text>().text; }
+            set { GetComponent<Text>().text = value; }
+        }
+    }
+}

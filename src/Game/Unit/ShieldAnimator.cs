@@ -1,0 +1,18 @@
+using UnityEngine;
+
+namespace Game.Unit
+{
+	/// <summary>
+	/// The shield's visual, shown while the shield is up.
+	/// </summary>
+	public class ShieldAnimator : MonoBehaviour
+	{
+		[SerializeField] private GameObject visual;
+
+		public bool IsShowing
+		{
+			get { return visual.activeSelf; }
+			set { visual.SetActive(value); }
+		}
+	}
+}

@@ -1,0 +1,26 @@
+using UnityEngine;
+
+namespace Hangar.LevelRewards
+{
+	/// <summary>
+	/// Shows one level reward. Each kind of reward has its own field; this plain one shows only what
+	/// its prefab holds.
+	/// </summary>
+	public class RewardField : MonoBehaviour
+	{
+		public void Show(Data.LevelReward reward)
+		{
+			Refresh(reward);
+			gameObject.SetActive(true);
+		}
+
+		protected virtual void Refresh(Data.LevelReward reward)
+		{
+		}
+
+		public virtual void Hide()
+		{
+			gameObject.SetActive(false);
+		}
+	}
+}
