@@ -133,6 +133,7 @@ namespace UnityEngine
         public static float GetFloat(string key, float defaultValue = 0) => Values.TryGetValue(key, out string v) ? float.Parse(v, System.Globalization.CultureInfo.InvariantCulture) : defaultValue;
         public static void SetFloat(string key, float value) => Values[key] = value.ToString(System.Globalization.CultureInfo.InvariantCulture);
         public static void DeleteAll() => Values.Clear();
+        internal static void Reload() => values = null;
         public static void Save() => System.IO.File.WriteAllText(File, JsonSerializer.Serialize(Values));
     }
 }

@@ -72,7 +72,10 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Empties the world, as a fresh start of the program: every object, routine and timer goes.</summary>
+        /// <summary>
+        /// A fresh start of the program: every object, routine and timer goes, and PlayerPrefs are read
+        /// again from their file.
+        /// </summary>
         public static void Reset()
         {
             foreach (GameObject go in objects.Where(o => o.transform.parent == null).ToList()) DestroyNow(go);
@@ -85,6 +88,8 @@ namespace UnityEngine
             frame = fixedStep = 0;
             Input.pressed = false;
             Resources.Clear();
+            PlayerPrefs.Reload();
+            Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
             Random.InitState(0);
         }
 
