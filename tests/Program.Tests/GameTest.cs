@@ -23,7 +23,11 @@ public abstract class GameTest : IDisposable
         Engine.Reset();
         PlayerPrefs.DeleteAll();
         Amplitude.Instance.Events.Clear();
-        Engine.RegisterScene("Menu_scene", () => new GameObject("Hangar").AddComponent<HangarController>());
+        Engine.RegisterScene("Menu_scene", () =>
+        {
+            Add<HangarCamera>("Camera", Vector3.zero).Positions = new[] { new HangarCamera.CameraPosition { Type = HangarCamera.CameraPositionType.HalfRight, Position = new Vector3(4, 3, -8) } };
+            new GameObject("Hangar").AddComponent<HangarController>();
+        });
         foreach (string map in new[] { "Desert", "Forest", "City" })
             Engine.RegisterScene(map, Arena);
     }
