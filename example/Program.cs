@@ -32,7 +32,7 @@ bottomBar.Maps();
 Engine.Run(0.5f);
 MapField[] fields = Object.FindObjectOfType<MapsScreen>().GetComponentsInChildren<MapField>();
 foreach (MapField field in fields)
-    Console.WriteLine("Map slot: " + Arena.Texts(field));
+    Console.WriteLine("Map slot: " + (Arena.Child(field, "Missing").activeSelf ? "no map" : Arena.Texts(field)));
 fields[1].Select();
 Engine.Run(0.5f);
 Console.WriteLine("Bottom bar: " + Arena.Texts(bottomBar));
@@ -73,6 +73,9 @@ internal static class Arena
 {
     internal static string Texts(Component screen) =>
         string.Join(" | ", screen.GetComponentsInChildren<Text>().Where(t => t.text != "").Select(t => t.text));
+
+    internal static GameObject Child(Component parent, string name) =>
+        Enumerable.Range(0, parent.transform.childCount).Select(parent.transform.GetChild).First(c => c.name == name).gameObject;
 
     private static T Add<T>(string name, Vector3 position, int layer = 0) where T : Component
     {

@@ -16,13 +16,15 @@ namespace UnityEngine
     {
         public Color color;
         public Vector2 mainTextureOffset;
-        private readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
 
         public Material() { }
         public Material(Material source) { name = source.name; color = source.color; mainTextureOffset = source.mainTextureOffset; }
 
-        public void SetColor(string name, Color value) => colors[name] = value;
-        public Color GetColor(string name) => colors.TryGetValue(name, out Color c) ? c : default;
+        /// <summary>Only the main colour, "_Color", is kept; the shader's other colours are not drawn here.</summary>
+        public void SetColor(string name, Color value)
+        {
+            if (name == "_Color") color = value;
+        }
     }
 
     public class Texture : Object
@@ -125,7 +127,6 @@ namespace UnityEngine
         private static Dictionary<string, string> Values => values ??= System.IO.File.Exists(File)
             ? JsonSerializer.Deserialize<Dictionary<string, string>>(System.IO.File.ReadAllText(File)) : new Dictionary<string, string>();
 
-        public static bool HasKey(string key) => Values.ContainsKey(key);
         public static string GetString(string key, string defaultValue = "") => Values.TryGetValue(key, out string v) ? v : defaultValue;
         public static void SetString(string key, string value) => Values[key] = value;
         public static int GetInt(string key, int defaultValue = 0) => Values.TryGetValue(key, out string v) ? int.Parse(v) : defaultValue;
