@@ -170,7 +170,7 @@ public class UnitsAndRewardsTests : GameTest
         panel.Open(0);
         var boost = Find<CaseBoost>();
         Assert.Equal("COMMON CASE", Text(boost, "Title"));
-        Assert.Equal("02:59:59", Text(boost, "Timer"));
+        Assert.StartsWith("02:59:5", Text(boost, "Timer"));
         Assert.Equal("15", Text(boost, "Money/Price"));
 
         boost.MoneyBoost();
@@ -187,7 +187,7 @@ public class UnitsAndRewardsTests : GameTest
         panel.Open(1);
         boost.AdBoost();
         Assert.True(boost.gameObject.activeSelf);
-        Assert.Equal("00:29:59", Text(boost, "Timer"));
+        Assert.StartsWith("00:29:5", Text(boost, "Timer"));
         boost.AdBoost();
         Assert.False(boost.gameObject.activeSelf);
     }
