@@ -186,12 +186,13 @@ public static class PlayerInfo
         {
             get
             {
-                if (Level == Data.PlayerLevelsList.MaxLevel)
+                int level = Level;
+                if (level == Data.PlayerLevelsList.MaxLevel)
                 {
                     return 1;
                 }
-                int from = Data.PlayerLevelsList.ExpToLevel(Level);
-                return (float)(experience - from) / (Data.PlayerLevelsList.ExpToLevel(Level + 1) - from);
+                int from = Data.PlayerLevelsList.ExpToLevel(level);
+                return (float)(experience - from) / (Data.PlayerLevelsList.ExpToLevel(level + 1) - from);
             }
         }
     }

@@ -27,30 +27,25 @@ namespace UnityEngine
         public override int GetHashCode() => System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
         public override string ToString() => name;
 
-        public static T Instantiate<T>(T original) where T : Object => Instantiate(original, null, false);
+        public static T Instantiate<T>(T original) where T : Object => Instantiate(original, t => { });
 
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => Instantiate(original, parent, true);
+        public static T Instantiate<T>(T original, Transform parent) where T : Object => Instantiate(original, t => t.SetParent(parent, false));
 
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            T clone = Cloner.Clone(original);
-            if (clone is GameObject || clone is Component)
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>
+            Instantiate(original, t =>
             {
-                Transform t = (clone as GameObject)?.transform ?? (clone as Component).transform;
                 t.position = position;
                 t.rotation = rotation;
-                Engine.AwakeTree(t.gameObject);
-            }
-            return clone;
-        }
+            });
 
-        private static T Instantiate<T>(T original, Transform parent, bool setParent) where T : Object
+        /// <summary>Clones original; a scene object is placed, then woken as Unity does.</summary>
+        private static T Instantiate<T>(T original, Action<Transform> place) where T : Object
         {
             T clone = Cloner.Clone(original);
             Transform t = (clone as GameObject)?.transform ?? (clone as Component)?.transform;
             if (t != null)
             {
-                if (setParent) t.SetParent(parent, false);
+                place(t);
                 Engine.AwakeTree(t.gameObject);
             }
             return clone;

@@ -111,10 +111,9 @@ namespace UnityEngine
                 FieldInfo field = Cloner.Field(target.GetType(), name) ?? throw new MissingFieldException(target.GetType().Name, name);
                 field.SetValue(target, Convert(p.Value, field.FieldType, root));
             }
-            for (Type t = target.GetType(); t != null && t != typeof(Object); t = t.BaseType)
-                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (f.GetValue(target) == null && (f.IsPublic || f.IsDefined(typeof(SerializeField))) && (f.FieldType.IsArray || f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>)))
-                        f.SetValue(target, f.FieldType.IsArray ? Array.CreateInstance(f.FieldType.GetElementType(), 0) : Activator.CreateInstance(f.FieldType));
+            foreach (FieldInfo f in Cloner.SerializedFields(target.GetType()))
+                if (Cloner.IsList(f.FieldType) && f.GetValue(target) == null)
+                    f.SetValue(target, f.FieldType.IsArray ? Array.CreateInstance(f.FieldType.GetElementType(), 0) : Activator.CreateInstance(f.FieldType));
         }
 
         private static object Convert(JsonElement v, Type t, GameObject root)
@@ -130,7 +129,7 @@ namespace UnityEngine
                 float[] a = v.EnumerateArray().Select(x => x.GetSingle()).Concat(new[] { 0f, 0f, 1f }).ToArray();
                 return t == typeof(Vector3) ? new Vector3(a[0], a[1], a[2]) : t == typeof(Vector2) ? (object)new Vector2(a[0], a[1]) : new Color(a[0], a[1], a[2], a[3]);
             }
-            if (t.IsArray || t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
+            if (Cloner.IsList(t))
             {
                 Type et = t.IsArray ? t.GetElementType() : t.GetGenericArguments()[0];
                 var items = v.EnumerateArray().Select(x => Convert(x, et, root)).ToList();
@@ -209,18 +208,27 @@ namespace UnityEngine
             return go;
         }
 
+        /// <summary>An array or a List&lt;T&gt;.</summary>
+        internal static bool IsList(Type t) => t.IsArray || t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>);
+
         private static bool Serialized(Type t) =>
             t.IsValueType || t == typeof(string) || typeof(Object).IsAssignableFrom(t)
-            || t.IsArray && Serialized(t.GetElementType())
-            || t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) && Serialized(t.GetGenericArguments()[0])
+            || IsList(t) && Serialized(t.IsArray ? t.GetElementType() : t.GetGenericArguments()[0])
             || t.IsDefined(typeof(SerializableAttribute), false) && t.Assembly != typeof(object).Assembly && !typeof(Delegate).IsAssignableFrom(t);
+
+        /// <summary>The fields Unity serializes: public or [SerializeField], not readonly, of a serializable type, base classes included.</summary>
+        internal static IEnumerable<FieldInfo> SerializedFields(Type type)
+        {
+            for (Type t = type; t != null && t != typeof(Object); t = t.BaseType)
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if (!f.IsInitOnly && (f.IsPublic || f.IsDefined(typeof(SerializeField))) && Serialized(f.FieldType))
+                        yield return f;
+        }
 
         private static void CopyFields(object from, object to, Dictionary<Object, Object> map)
         {
-            for (Type t = from.GetType(); t != null && t != typeof(Object); t = t.BaseType)
-                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (!f.IsInitOnly && (f.IsPublic || f.IsDefined(typeof(SerializeField))) && Serialized(f.FieldType))
-                        f.SetValue(to, CloneValue(f.GetValue(from), map));
+            foreach (FieldInfo f in SerializedFields(from.GetType()))
+                f.SetValue(to, CloneValue(f.GetValue(from), map));
         }
 
         private static object CloneValue(object v, Dictionary<Object, Object> map)
