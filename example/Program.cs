@@ -94,7 +94,8 @@ internal static class Arena
     internal static void Build(string map)
     {
         Add<BoxCollider>("Ground", new Vector3(0, -0.5f, 0)).size = new Vector3(200, 1, 200);
-        var random = new System.Random(map.GetHashCode() & 0xffff);
+        // A seed from the name's letters: string.GetHashCode differs from run to run.
+        var random = new System.Random(map.Sum(c => c));
         for (int i = 0; i < 6; i++)
         {
             var position = new Vector3(random.Next(-40, 40), 1.5f, random.Next(-30, 30));
