@@ -8,12 +8,6 @@ using Money = PlayerInfo.Money;
 
 public class DataTests : GameTest
 {
-    private static void Experience(int experience)
-    {
-        PlayerPrefs.SetInt("player_experience", experience);
-        PlayerInfo.PlayerLevel.Init();
-    }
-
     [Fact]
     public void Money_ChecksAndAddsByCurrencyOrPrice_AndANegatedPricePays()
     {

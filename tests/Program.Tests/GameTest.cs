@@ -78,6 +78,13 @@ public abstract class GameTest : IDisposable
         Engine.Step();
     }
 
+    /// <summary>The player's saved experience, loaded as the hangar loads it.</summary>
+    protected static void Experience(int experience)
+    {
+        PlayerPrefs.SetInt("player_experience", experience);
+        PlayerInfo.PlayerLevel.Init();
+    }
+
     protected static UnitObject Unit(int index) => GameInfo.Units[index];
 
     /// <summary>Holds a bot still at a place, as if it had no mind.</summary>

@@ -80,12 +80,6 @@ public class UnitsAndRewardsTests : GameTest
         Assert.NotNull(Find<UnitsSelectorScreen>());
     }
 
-    private static void Experience(int experience)
-    {
-        PlayerPrefs.SetInt("player_experience", experience);
-        PlayerInfo.PlayerLevel.Init();
-    }
-
     [Fact]
     public void LevelUp_ShowsOnlyAGainedLevel_AndCloseFinishesTheAnimationBeforeOpeningTheReward()
     {
