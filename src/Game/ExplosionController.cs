@@ -31,7 +31,11 @@ namespace Game
         {
             if (instance == null)
             {
-                instance = FindObjectOfType<ExplosionController>() ?? Instantiate(Resources.Load<ExplosionController>("ExplosionController"));
+                instance = FindObjectOfType<ExplosionController>();
+                if (instance == null)
+                {
+                    instance = Instantiate(Resources.Load<ExplosionController>("ExplosionController"));
+                }
                 items.Clear();
                 foreach (Pool pool in instance.pools)
                 {

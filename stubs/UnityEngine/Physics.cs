@@ -21,16 +21,14 @@ namespace UnityEngine
     public class Collision
     {
         public GameObject gameObject { get; internal set; }
-        public Collider collider { get; internal set; }
     }
 
     public abstract class Collider : Component
     {
         public bool isTrigger;
-        public bool enabled = true;
         public Vector3 center;
 
-        internal bool Live => this && enabled && gameObject.activeInHierarchy;
+        internal bool Live => this && gameObject.activeInHierarchy;
         public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
 
         public abstract Vector3 ClosestPoint(Vector3 position);
@@ -179,8 +177,8 @@ namespace UnityEngine
                 }
                 t.position += body.velocity.normalized * Math.Max(0, hit.distance - radius);
                 body.velocity = Vector3.Reflect(body.velocity, hit.normal) * body.bounciness;
-                Engine.Send(body.gameObject, "OnCollisionEnter", new Collision { gameObject = hit.collider.gameObject, collider = hit.collider });
-                Engine.Send(hit.collider.gameObject, "OnCollisionEnter", new Collision { gameObject = body.gameObject, collider = body.GetComponent<Collider>() });
+                Engine.Send(body.gameObject, "OnCollisionEnter", new Collision { gameObject = hit.collider.gameObject });
+                Engine.Send(hit.collider.gameObject, "OnCollisionEnter", new Collision { gameObject = body.gameObject });
             }
 
             List<Collider> all = Colliders(~0, QueryTriggerInteraction.UseGlobal).ToList();

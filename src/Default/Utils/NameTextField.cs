@@ -10,7 +10,6 @@ namespace Default.Utils
     {
         public string text
         {
-            get { return GetComponent<Text>().text; }
             set { GetComponent<Text>().text = value; }
         }
     }

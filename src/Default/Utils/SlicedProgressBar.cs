@@ -9,15 +9,11 @@ namespace Default.Utils
     {
         [SerializeField] private RectTransform fill;
 
-        private float amount;
-
         public float fillAmount
         {
-            get { return amount; }
             set
             {
-                amount = Mathf.Clamp01(value);
-                fill.sizeDelta = new Vector2(((RectTransform)transform).sizeDelta.x * amount, fill.sizeDelta.y);
+                fill.sizeDelta = new Vector2(((RectTransform)transform).sizeDelta.x * Mathf.Clamp01(value), fill.sizeDelta.y);
             }
         }
     }

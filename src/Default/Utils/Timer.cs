@@ -31,7 +31,7 @@ namespace Default.Utils
             {
                 left = TimeSpan.Zero;
             }
-            text.text = $"{(int)left.TotalHours:00}:{left.Minutes:00}:{left.Seconds:00}";
+            text.text = string.Format("{0:00}:{1:00}:{2:00}", (int)left.TotalHours, left.Minutes, left.Seconds);
         }
     }
 }

@@ -11,7 +11,6 @@ namespace Game.Unit
 
 		public bool IsShowing
 		{
-			get { return visual.activeSelf; }
 			set { visual.SetActive(value); }
 		}
 	}
