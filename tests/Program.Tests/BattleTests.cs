@@ -48,11 +48,14 @@ public class BattleTests : GameTest
         var bot = Unit(1).GetComponent<TankDuelist>();
         bool hit = false;
         Unit(0).UnitController.OnHit.AddListener((victim, from, damage) => hit = true);
+        Engine.Run(1.5f);
+        Vector3 held = Unit(1).transform.position;
+        Assert.NotEqual(new Vector3(45, 0, -10), held);
 
         bot.Freeze(true);
         Engine.Run(5);
         Assert.False(hit);
-        Assert.Equal(new Vector3(45, 0, -10), Unit(1).transform.position);
+        Assert.Equal(held, Unit(1).transform.position);
 
         bot.Freeze(false);
         Engine.Run(5);
@@ -162,6 +165,20 @@ public class BattleTests : GameTest
 
         Assert.True(weak.transform.position.magnitude > 20, weak.transform.position.ToString());
         Assert.True(healthy.transform.position.magnitude < 40, healthy.transform.position.ToString());
+    }
+
+    [Fact]
+    public void Bot_HitWithinASecondOfItsBehaviourReview_FleesAtAHealthItWouldFightOn()
+    {
+        Battle(("Scout", 0), ("Bastion", 1));
+        UnitController bot = Unit(1).UnitController;
+        bot.Place(new Vector3(10, 0, 0), Vector3.zero);
+
+        bot.Init();
+        bot.Hit(67.5f, null);
+        Engine.Run(3);
+
+        Assert.True(bot.transform.position.x > 15, bot.transform.position.ToString());
     }
 
     private static void Statistics(int kill, int death, int won, int start)

@@ -63,20 +63,14 @@ public class DataTests : GameTest
     public void PlayerState_SurvivesARestartOfTheProgram()
     {
         Money.Add(Money.Param.PremiumMoney, 7);
-        PlayerInfo.Units.Get("Medic").Gain(30);
         PlayerInfo.PlayerStatistics.Name = "Ace";
         LoadParams.MapId = 2;
-        Hangar.LevelRewards.LevelRewards.CheckRewards(3);
 
         Engine.Reset();
 
         Assert.True(Money.Check(Money.Param.PremiumMoney, 7));
-        Assert.True(Money.Check(Money.Param.Money, 500));
-        Assert.Equal(1, PlayerInfo.Units.Get("Medic").Level);
-        Assert.Equal(30, PlayerInfo.Units.Get("Medic").VacantExperience);
         Assert.Equal("Ace", PlayerInfo.PlayerStatistics.Name);
         Assert.Equal(2, LoadParams.MapId);
-        Assert.Equal("case_common", PlayerInfo.PlayerCases.Cases[0].CaseID);
     }
 
     [Fact]

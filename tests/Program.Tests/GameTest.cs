@@ -32,7 +32,13 @@ public abstract class GameTest : IDisposable
             Engine.RegisterScene(map, Arena);
     }
 
-    public void Dispose() => Engine.Reset();
+    /// <summary>LevelUp remembers the last level for the program's life; each test starts at level 1.</summary>
+    public void Dispose()
+    {
+        Experience(0);
+        LevelUp.Show(null);
+        Engine.Reset();
+    }
 
     protected static T Add<T>(string name, Vector3 position, int layer = 0) where T : Component
     {

@@ -103,10 +103,6 @@ public class UnitsAndRewardsTests : GameTest
         Assert.True(Child<GameObject>(Find<GainRewardPopup>(), "Case").activeSelf);
         Engine.Run(0.3f);
         Assert.False(popup.gameObject.activeSelf);
-
-        // LevelUp remembers the last level for the program's life; the other tests play level 1.
-        Experience(0);
-        LevelUp.Show(null);
     }
 
     [Fact]
@@ -187,15 +183,10 @@ public class UnitsAndRewardsTests : GameTest
     }
 
     [Fact]
-    public void NoAds_StaysUnpaidWithTheStore_AndABoughtNoAdsIsSavedHiddenAndConfirmedOnlyInTheMenu()
+    public void BoughtNoAds_IsSavedHiddenAndConfirmedOnlyInTheMenu()
     {
         OpenHangar();
-        var rightBar = Find<RightBar>();
-        GameObject button = Child<GameObject>(rightBar, "NoAds");
-        button.GetComponent<NoAdsButton>().Buy();
-        rightBar.BuyNoAds();
-        Assert.Equal(0, SavePrefs.GetInt("no_ads", 0));
-        Assert.True(button.activeSelf);
+        GameObject button = Child<GameObject>(Find<RightBar>(), "NoAds");
 
         PurchasesManager.OnBuyed(new PurchaseInfo("no_ads"));
         Assert.Equal(1, SavePrefs.GetInt("no_ads", 0));

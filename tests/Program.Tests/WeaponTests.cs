@@ -130,6 +130,8 @@ public class WeaponTests : GameTest
     [Fact]
     public void Zones_FireBurnsEnemiesAndHealSpotHealsMatesUpToFull_EachPerSecond_UntilItsPlaceTime()
     {
+        var errors = new System.IO.StringWriter();
+        Console.SetError(errors);
         Battle(("Bastion", 0), ("Medic", 0), ("Scout", 0), ("Scout", 1));
         Unit(0).transform.position = Vector3.zero;
         UnitObject medic = Hold(1, new Vector3(20, 0, 0)), mate = Hold(2, new Vector3(21, 0, 0)), enemy = Hold(3, new Vector3(1, 0, 4));
@@ -147,6 +149,21 @@ public class WeaponTests : GameTest
         Assert.InRange(enemy.UnitController.Health, 23, 27);
         Assert.Null(Find<FireObject>());
         Assert.Null(Find<HealSpotObject>());
+        enemy.UnitController.Hit(1000, null);
+        Engine.Step();
+        Console.SetError(new System.IO.StreamWriter(Console.OpenStandardError()) { AutoFlush = true });
+        Assert.Equal("", errors.ToString());
+    }
+
+    [Fact]
+    public void Zone_StartsWithTheHealthItIsPlacedWith()
+    {
+        Battle(("Bastion", 0));
+        FireObject fire = Object.Instantiate(Resources.Load<FireObject>("Zones/Fire"));
+
+        fire.Init(Vector3.zero, Vector3.zero, 40, 1, Data.WeaponList.GetWeapon(5), Unit(0).UnitController);
+
+        Assert.Equal(40, fire.Health);
     }
 
     [Fact]
