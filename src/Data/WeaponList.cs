@@ -6,10 +6,12 @@ namespace Data
 	public class WeaponList : ScriptableObject
 	{
 		[SerializeField] private Weapon[] weapons;
+		[SerializeField] private Weapons.Shield[] shields;
 
 		public static Weapon GetWeapon(int id)
 		{
-			return Array.Find(Resources.Load<WeaponList>("WeaponList").weapons, weapon => weapon.ID == id);
+			WeaponList list = Resources.Load<WeaponList>("WeaponList");
+			return Array.Find(list.weapons, weapon => weapon.ID == id) ?? Array.Find(list.shields, weapon => weapon.ID == id);
 		}
 	}
 }

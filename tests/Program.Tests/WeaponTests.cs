@@ -186,20 +186,22 @@ public class WeaponTests : GameTest
     }
 
     [Fact]
-    public void PlacedShield_TakesHitsUntilItsTimeRunsOut()
+    public void ShieldWall_IsPlacedInItsUnitsTeam_TakesAnEnemyShotMeantForTheUnit_AndGoesWhenItsTimeIsUp()
     {
-        Battle(("Scout", 0));
-        var shield = new GameObject("Shield").AddComponent<Game.ShieldObject>();
-        new GameObject("Mesh").AddComponent<MeshRenderer>().transform.SetParent(shield.transform);
+        Battle(("Medic", 0), ("Bastion", 1));
+        Unit(0).transform.position = Vector3.zero;
+        UnitObject enemy = Hold(1, new Vector3(0, 0, 20));
 
-        shield.Init(new Vector3(5, 3, 5), Vector3.zero, 50, 2, Unit(0));
-        shield.Hit(20, null);
-        Assert.Equal(30, shield.Health);
-        Assert.Equal(new Vector3(5, 0, 5), shield.transform.position);
+        Unit(0).WeaponController.Shoot(Weapon.Purpose.Ultimate, Vector3.zero);
+        Engine.Run(0.3f);
+        var shield = Find<Game.ShieldObject>();
+        Assert.Equal(0, shield.Team);
+        BulletController.Launch(Bullets.Bullet, new Vector3(0, 1, 20), new Vector3(0, 0, -1), 1, 1, 60, 50, Data.WeaponList.GetWeapon(1), enemy.UnitController);
+        Engine.Run(1);
+        Assert.Equal(90, shield.Health);
+        Assert.Equal(120, Unit(0).UnitController.Health);
 
-        Engine.Run(1.9f);
-        Assert.True(shield != null);
-        Engine.Run(0.2f);
+        Engine.Run(7);
         Assert.True(shield == null);
     }
 }
