@@ -1,3 +1,4 @@
+using System;
 using Data;
 using Dordevel.UI;
 using Hangar.LevelRewards;
@@ -24,6 +25,18 @@ namespace Hangar
 				field.Hide();
 			}
 			fields[(int)reward.Type].Show(reward);
+		}
+
+		/// <summary>
+		/// The fields go with the popup, so a unit field gives back its preview.
+		/// </summary>
+		public override void Hide(Action onHideCallback)
+		{
+			foreach (RewardField field in fields)
+			{
+				field.Hide();
+			}
+			base.Hide(onHideCallback);
 		}
 	}
 }

@@ -5,8 +5,8 @@ using Hangar.Purchases;
 namespace Hangar
 {
 	/// <summary>
-	/// Start of the menu scene: readies the player's data and purchases, opens the bottom bar and
-	/// shows a level gained since the last look.
+	/// Start of the menu scene: readies the player's data and purchases, shows a level gained since
+	/// the last look, granting its rewards, then opens the bottom bar.
 	/// </summary>
 	public class HangarController : MonoBehaviour
 	{
@@ -14,8 +14,8 @@ namespace Hangar
 		{
 			PlayerInfo.PlayerLevel.Init();
 			PurchasesManager.Init();
-			ScreenController.Show<BottomBar>();
 			LevelUp.Show(null);
+			ScreenController.Show<BottomBar>();
 		}
 	}
 }

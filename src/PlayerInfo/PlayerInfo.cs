@@ -99,7 +99,18 @@ public static class PlayerInfo
             return unit;
         }
 
-        public static Unit SelectedUnit => Get(Data.UnitsInfo.Units[0].Name);
+        /// <summary>
+        /// The unit the player fights with: the first until the player chooses another.
+        /// </summary>
+        public static Unit SelectedUnit
+        {
+            get { return Get(SavePrefs.GetString("selected_unit", Data.UnitsInfo.Units[0].Name)); }
+            set
+            {
+                SavePrefs.SetString("selected_unit", value.Name);
+                SavePrefs.Save();
+            }
+        }
 
         public static List<Unit> GetAllAvailable()
         {

@@ -12,8 +12,8 @@ namespace Dordevel
     {
         public static float GetSoundLevel() => PlayerPrefs.GetFloat("sound_level", 1);
         public static float GetMusicLevel() => PlayerPrefs.GetFloat("music_level", 1);
-        public static void SetSoundLevel(float level) => PlayerPrefs.SetFloat("sound_level", level);
-        public static void SetMusicLevel(float level) => PlayerPrefs.SetFloat("music_level", level);
+        public static void SetSoundLevel(float level) { PlayerPrefs.SetFloat("sound_level", level); PlayerPrefs.Save(); }
+        public static void SetMusicLevel(float level) { PlayerPrefs.SetFloat("music_level", level); PlayerPrefs.Save(); }
 
         public static void Play(string soundName)
         {
@@ -52,7 +52,7 @@ namespace Dordevel
         }
 
         public static SystemLanguage GetLanguage() => (SystemLanguage)PlayerPrefs.GetInt("language", (int)SystemLanguage.English);
-        public static void SetLanguage(SystemLanguage language) => PlayerPrefs.SetInt("language", (int)language);
+        public static void SetLanguage(SystemLanguage language) { PlayerPrefs.SetInt("language", (int)language); PlayerPrefs.Save(); }
     }
 
     public static class SavePrefs

@@ -35,6 +35,24 @@ public class HangarTests : GameTest
     }
 
     [Fact]
+    public void Hangar_AfterALevelUp_ShowsWhatItGrantedInItsBars_AndTheWalletFollowsAPayment()
+    {
+        OpenHangar();
+        PlayerPrefs.SetInt("player_experience", 600);
+        OpenHangar();
+
+        Assert.True(Child<GameObject>(Find<RightBar>(), "HeroesNote").activeSelf);
+        Assert.True(Child<GameObject>(Find<Hangar.CasePanel.CasePanel>(), "Row").activeSelf);
+        var bar = Find<BottomBar>();
+        Assert.Equal("500", Text(bar, "MoneyBar/Money/Label"));
+        Assert.Equal("0", Text(bar, "MoneyBar/PremiumMoney/Label"));
+
+        PlayerInfo.Money.Add(PlayerInfo.Money.Param.Money, -100);
+        Engine.Step();
+        Assert.Equal("400", Text(bar, "MoneyBar/Money/Label"));
+    }
+
+    [Fact]
     public void MapsScreen_ShowsEachSlotMissingLockedOrSelectable_AndSelectingStoresTheMap()
     {
         OpenHangar();
@@ -92,12 +110,12 @@ public class HangarTests : GameTest
         var settings = Find<SettingsWindow>();
         Assert.Equal("ON", Text(settings, "Sound/Label"));
 
+        Child<Toggle>(settings, "Joystick").isOn = true;
+        settings.LockJoystick(true);
         Child<Toggle>(settings, "Sound").isOn = false;
         settings.Sound(false);
         Child<Toggle>(settings, "Music").isOn = false;
         settings.Music(false);
-        Child<Toggle>(settings, "Joystick").isOn = true;
-        settings.LockJoystick(true);
         Assert.Equal(0, SoundManager.GetSoundLevel());
         Assert.Equal(0, SoundManager.GetMusicLevel());
         Assert.True(InputJoystick.LockCenter);
@@ -109,6 +127,11 @@ public class HangarTests : GameTest
         Assert.Equal("ВЫКЛ", Text(settings, "Sound/Label"));
         settings.Language();
         Assert.Equal("ENGLISH", Text(settings, "Language"));
+
+        settings.Language();
+        Engine.Reset();
+        Assert.Equal(0, SoundManager.GetSoundLevel() + SoundManager.GetMusicLevel());
+        Assert.Equal(SystemLanguage.Russian, Localizator.GetLanguage());
     }
 
     [Fact]

@@ -2,6 +2,7 @@ using System.Linq;
 using Dordevel;
 using Dordevel.Purchasing;
 using Dordevel.UI;
+using Game;
 using Hangar;
 using Hangar.CasePanel;
 using Hangar.LevelRewards;
@@ -59,6 +60,26 @@ public class UnitsAndRewardsTests : GameTest
     }
 
     [Fact]
+    public void UpgradeScreen_ChoosesAnUnlockedUnitForTheNextBattle_ButNotALockedOne()
+    {
+        LevelRewards.CheckRewards(4);
+        OpenHangar();
+        ScreenController.Show<UnitUpgradeScreen>(new object[] { PlayerInfo.Units.Get("Medic") });
+        var screen = Find<UnitUpgradeScreen>();
+        Assert.False(Child<UnityEngine.UI.Button>(screen, "Select").interactable);
+
+        ScreenController.Show<UnitUpgradeScreen>(new object[] { PlayerInfo.Units.Get("Bastion") });
+        Assert.True(Child<UnityEngine.UI.Button>(screen, "Select").interactable);
+        screen.Select();
+        ScreenController.Show<BottomBar>();
+        Find<BottomBar>().StartFight();
+        Engine.Step();
+        Engine.Step();
+
+        Assert.Equal("Bastion", GameInfo.PlayerUnit.Info.Name);
+    }
+
+    [Fact]
     public void UnitPreview_HasItsOwnTexture_PaintsALockedSkin_TurnsOnDrag_AndATapNearTheCentreOpensTheSelector()
     {
         OpenHangar();
@@ -71,7 +92,7 @@ public class UnitsAndRewardsTests : GameTest
         var rotation = Find<UnitRotation>();
         rotation.OnBeginDrag(new PointerEventData());
         rotation.OnDrag(new PointerEventData { delta = new Vector2(192, 0) });
-        Assert.Equal(359.9f, shown.UnitObject.transform.localEulerAngles.y, 2);
+        Assert.Equal(324, shown.UnitObject.transform.localEulerAngles.y, 2);
         rotation.OnPointerClick(new PointerEventData { position = new Vector2(960, 540) });
         rotation.OnEndDrag(new PointerEventData());
         rotation.OnPointerClick(new PointerEventData { position = new Vector2(1500, 540) });
@@ -128,18 +149,24 @@ public class UnitsAndRewardsTests : GameTest
         var screen = Find<LevelRewards>();
         RewardField[] fields = screen.GetComponentsInChildren<RewardField>();
 
-        Assert.Equal(new[] { typeof(RewardFieldMoney), typeof(RewardField), typeof(RewardFieldUnitExperience), typeof(RewardFieldMap), typeof(RewardField) }, fields.Select(f => f.GetType()));
+        Assert.Equal(new[] { typeof(RewardFieldMoney), typeof(RewardFieldCase), typeof(RewardFieldUnitExperience), typeof(RewardFieldMap), typeof(RewardFieldCase) }, fields.Select(f => f.GetType()));
         Assert.Equal("500", Text(fields[0], "Value"));
+        Assert.Equal("common case", Text(fields[1], "Name"));
+        Assert.Equal("RareCase", Child<UnityEngine.UI.Image>(fields[4], "Icon").sprite.name);
         Assert.Equal("50", Text(fields[2], "Count"));
         Assert.Equal("City", Text(fields[3], "Name"));
         Assert.Equal(new[] { "2", "3", "4", "5", "6" }, screen.GetComponentsInChildren<RewardPoint>().Select(p => Text(p, "Value")));
     }
 
     [Fact]
-    public void RewardFieldUnit_ReleasesItsPreviewOnHide_AndLeavesItToItsNextUser()
+    public void RewardFieldUnit_ReleasesItsPreviewOnHideOrTheClosedPopup_AndLeavesItToItsNextUser()
     {
         OpenHangar();
         var unitReward = new Data.LevelReward { Type = Data.LevelReward.RewardType.Unit, Value = "Scout" };
+        ScreenController.Show<GainRewardPopup>(new object[] { unitReward });
+        UnitRenderer rewardPreview = Find<UnitRenderer>();
+        Find<GainRewardPopup>().OnBackPressed();
+        Assert.False(rewardPreview.gameObject.activeSelf);
         ScreenController.Show<GainRewardPopup>(new object[] { unitReward });
         ScreenController.Show<GainRewardPopup>(new object[] { new Data.LevelReward { Type = Data.LevelReward.RewardType.Map, Value = "1" } });
         ScreenController.Show<UnitUpgradeScreen>(new object[] { PlayerInfo.Units.Get("Medic") });

@@ -3,8 +3,7 @@ using UnityEngine;
 namespace Hangar.LevelRewards
 {
 	/// <summary>
-	/// Shows one level reward. Each kind of reward has its own field; this plain one shows only what
-	/// its prefab holds.
+	/// Shows one level reward. Each kind of reward has its own field, which fills in Refresh.
 	/// </summary>
 	public class RewardField : MonoBehaviour
 	{

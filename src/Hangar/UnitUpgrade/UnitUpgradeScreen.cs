@@ -6,8 +6,8 @@ using Dordevel.UI;
 namespace Hangar.UnitUpgrade
 {
     /// <summary>
-    /// A unit's details, for the Unit in args[0]: its info frame and a preview that turns when
-    /// dragged. Upgrading the unit refreshes both.
+    /// A unit's details, for the Unit in args[0]: its info frame, a preview that turns when dragged,
+    /// and a button that chooses an unlocked unit to fight with. Upgrading the unit refreshes them.
     /// </summary>
     public class UnitUpgradeScreen : AbstractScreen
     {
@@ -17,6 +17,8 @@ namespace Hangar.UnitUpgrade
         private RawImage preview;
         [SerializeField]
         private UnitRotation rotation;
+        [SerializeField]
+        private Button selectButton;
 
         private PlayerInfo.Units.Unit unit;
         private UnitRenderer unitRenderer;
@@ -44,6 +46,12 @@ namespace Hangar.UnitUpgrade
             preview.texture = unitRenderer.Texture;
             rotation.Init(unitRenderer.UnitObject.transform);
             infoFrame.Show(unit, unitRenderer.UnitObject, Refresh);
+            selectButton.interactable = unit.IsAvailable;
+        }
+
+        public void Select()
+        {
+            PlayerInfo.Units.SelectedUnit = unit;
         }
 
         private void Release()
