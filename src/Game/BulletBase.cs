@@ -19,6 +19,8 @@ namespace Game
 
         public bool IsActive { get; protected set; }
 
+        protected Tween hideTrailTween;
+
         protected float range;
         protected Vector3 startPosition;
         protected Weapon weapon;
@@ -78,7 +80,7 @@ namespace Game
             gameObject.SetActive(false);
             // The trail stays visible for twice its fade time. IsActive stays true until it is
             // hidden.
-            DOVirtual.DelayedCall(trail.time * 2, HideTrail);
+            hideTrailTween = DOVirtual.DelayedCall(trail.time * 2, HideTrail);
         }
 
         private void HideTrail()
@@ -112,8 +114,13 @@ namespace Game
 
         protected virtual void LaunchInit(Vector3 startPos, int level, int senderTeam, float speed, float range, DestroyableObject sender = null)
         {
-            // Cancels the pending Hide left from this pooled instance's previous launch.
+            // Cancels the pending Hide and trail hiding left from this pooled instance's previous
+            // launch.
             CancelInvoke();
+            if (hideTrailTween != null)
+            {
+                hideTrailTween.Kill();
+            }
             IsActive = true;
 
             this.sender = sender;
@@ -147,6 +154,10 @@ namespace Game
                         continue;
                     }
                     Hit(target, startPos);
+                    if (!stopOnHit)
+                    {
+                        Hide();
+                    }
                     return;
                 }
             }
@@ -242,7 +253,7 @@ namespace Game
                     }
                 }
             }
-            return target != sender;
+            return target == null || target != sender;
         }
     }
 }

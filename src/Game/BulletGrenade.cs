@@ -1,3 +1,4 @@
+using DG.Tweening;
 using Game.Unit;
 using UnityEngine;
 
@@ -29,6 +30,10 @@ namespace Game
 			bouncesCount = 0;
 
 			CancelInvoke();
+			if (hideTrailTween != null)
+			{
+				hideTrailTween.Kill();
+			}
 			IsActive = true;
 
 			this.sender = sender;
@@ -84,7 +89,7 @@ namespace Game
             }
 			// Explodes once bounces exceed the limit, so a limit of 1 explodes on the second
 			// bounce. It also explodes at once on touching another team's target.
-			if (bouncesCount > bouncesToExplode || (collisionDestroyableObject && (senderTeam == -1 || senderTeam != collisionDestroyableObject.Team)))
+			if (bouncesCount > bouncesToExplode || (collisionDestroyableObject && collisionDestroyableObject != sender && (senderTeam == -1 || senderTeam != collisionDestroyableObject.Team)))
 			{
 				Explode();
 			}

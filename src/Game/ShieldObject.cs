@@ -56,6 +56,7 @@ namespace Game
 
         public override void Die(DestroyableObject from)
         {
+            Destroy(animatedMaterial);
             base.Die(from);
             Destroy(gameObject);
         }

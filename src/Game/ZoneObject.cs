@@ -96,6 +96,10 @@ namespace Game
             {
                 target.OnDie.RemoveListener(OnTargetDie);
             }
+            foreach (Material material in AnimatedMaterials)
+            {
+                Destroy(material);
+            }
             base.Die(from);
             Destroy(gameObject);
         }

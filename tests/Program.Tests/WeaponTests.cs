@@ -45,7 +45,7 @@ public class WeaponTests : GameTest
     }
 
     [Fact]
-    public void Bullet_HitsTheFirstEnemyOnItsPath_PassesItsOwnTeamOnLayer12_AndStopsAtItsRange()
+    public void Bullet_HitsTheFirstEnemyOnItsPath_PassesItsOwnTeamOnLayer12_AndStopsAtAWallOrItsRange()
     {
         Battle(("Scout", 0), ("Bastion", 1), ("Bastion", 1));
         UnitObject near = Hold(1, new Vector3(20, 0, 0)), far = Hold(2, new Vector3(30, 0, 0));
@@ -55,12 +55,14 @@ public class WeaponTests : GameTest
         cover.transform.SetParent(ally.transform, false);
         cover.AddComponent<BoxCollider>().size = new Vector3(1, 4, 4);
         cover.AddComponent<DestroyableObjectCollider>();
+        Add<BoxCollider>("Wall", new Vector3(10, 1, -5)).size = new Vector3(1, 4, 2);
         Weapon cannon = Data.WeaponList.GetWeapon(1);
         Engine.Run(0.3f);
 
         BulletController.Launch(Bullets.Bullet, new Vector3(0, 1, 0), Vector3.right, 1, 0, 60, 50, cannon, Unit(0).UnitController);
         BulletController.Launch(Bullets.Bullet, new Vector3(0, 1, 0), Vector3.right, 1, 1, 60, 50, cannon, far.UnitController);
         BulletBase shortShot = BulletController.Launch(Bullets.Bullet, new Vector3(0, 1, 5), Vector3.forward, 1, 0, 60, 10, cannon, Unit(0).UnitController);
+        BulletBase unsent = BulletController.Launch(Bullets.Bullet, new Vector3(0, 1, -5), Vector3.right, 1, 0, 60, 50, cannon);
         Engine.Run(1);
 
         Assert.Equal(140, near.UnitController.Health);
@@ -68,6 +70,7 @@ public class WeaponTests : GameTest
         Assert.Equal(1, ally.Health);
         Assert.False(shortShot.gameObject.activeSelf);
         Assert.InRange(shortShot.transform.position.z, 15, 16.3f);
+        Assert.InRange(unsent.transform.position.x, 8, 9.5f);
     }
 
     [Fact]
