@@ -46,6 +46,7 @@ namespace Hangar
 				case LevelReward.RewardType.Unit:
 					var unit = Data.UnitsInfo.GetUnit(reward.Value);
 					icon.sprite = unit.Icon;
+					background.color = backBaseColor;
 					break;
 				case LevelReward.RewardType.Money:
 					var price = reward.Price;
