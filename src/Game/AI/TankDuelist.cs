@@ -139,7 +139,6 @@ namespace Game.AI
 			// frame.
 			if (!_lockedShoot && _checkAttackTargetTimer < 0)
 			{
-				DestroyableObject oldT = _currentAttackTarget;
 				_currentAttackTarget = GetAttackTarget();
 				if (_currentAttackTarget != null)
 				{
